@@ -3,9 +3,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
-using UnityEngine.XR;
 
 /// <summary>
 /// Owns the reward pop-up cooldown, the tap bonus and the two tutorial flags; state is loaded in

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CustomerView : MonoBehaviour
+{
+    public int id;
+}

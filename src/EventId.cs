@@ -1,0 +1,10 @@
+namespace Framework
+{
+    public enum EventId
+    {
+        RefreshCustomView,
+        ClickQueue,
+        GererateRandomCustomer,
+        UpgradeSlide
+    }
+}

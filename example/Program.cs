@@ -56,26 +56,17 @@ public static class Program
                     Wait(float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 case "tap":
-                    Transform target = Find(arg);
-                    Button button = target != null ? target.GetComponent<Button>() : null;
-                    if (button != null && button.enabled && button.gameObject.activeInHierarchy)
-                    {
-                        button.onClick.Invoke();
-                    }
-                    else
+                    if (!Tap(arg))
                     {
                         Console.WriteLine("no active button at " + arg);
                     }
                     break;
                 case "touch":
                     string[] xy = arg.Split(' ');
-                    PointerEventData data = new PointerEventData();
-                    data.position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-                    UnityEngine.Object.FindObjectOfType<EventTrigger>().OnPointerUp(data);
+                    Touch(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
                     break;
                 case "sdk":
-                    com.unity3d.player.UnityPlayer.UnitySendMessage("XSSdkCallback", "callback", arg);
-                    Engine.Step(1f / 30);
+                    Sdk(arg);
                     break;
                 case "show":
                     Show(arg == "" ? UIRoot() : Find(arg), "");
@@ -91,12 +82,49 @@ public static class Program
         }
     }
 
+    public static bool Tap(string path)
+    {
+        Transform target = Find(path);
+        Button button = target != null ? target.GetComponent<Button>() : null;
+        if (button == null || !button.enabled || !button.gameObject.activeInHierarchy)
+        {
+            return false;
+        }
+        button.onClick.Invoke();
+        return true;
+    }
+
+    /// <summary>
+    /// A finger lifted at a screen point: the pointer-up of the active full-screen EventTrigger.
+    /// </summary>
+    public static void Touch(float x, float y)
+    {
+        PointerEventData data = new PointerEventData();
+        data.position = new Vector2(x, y);
+        UnityEngine.Object.FindObjectOfType<EventTrigger>().OnPointerUp(data);
+    }
+
+    /// <summary>
+    /// A message from the native SDK, delivered on the next frame.
+    /// </summary>
+    public static void Sdk(string json)
+    {
+        com.unity3d.player.UnityPlayer.UnitySendMessage("XSSdkCallback", "callback", json);
+        Engine.Step(1f / 30);
+    }
+
     /// <summary>
     /// Transform.Find below the UI root, preferring an active object where several share a name
-    /// (rows cloned from a template keep the template's name).
+    /// (rows cloned from a template keep the template's name); a path starting with '/' is a
+    /// scene path (e.g. /CustomerMgr for the park).
     /// </summary>
     public static Transform Find(string path)
     {
+        if (path.StartsWith("/"))
+        {
+            GameObject go = GameObject.Find(path.Substring(1));
+            return go != null ? go.transform : null;
+        }
         Transform t = UIRoot();
         foreach (string name in path.Split('/'))
         {

@@ -17,7 +17,7 @@ public class CustomerMgr : SingletonMonoBehavior<CustomerMgr>
 
     void Start()
     {
-        Instantiate(Resources.Load<GameObject>("Path/Paths"), transform);
+        Instantiate(Resources.Load<GameObject>("Path/Paths"));
         prefab = Resources.Load<GameObject>("Role/Customer");
         for (int i = 0; i < QueueLength; i++)
         {

@@ -153,9 +153,10 @@ public static class Program
         }
         Text text = t.GetComponent<Text>();
         Image image = t.GetComponent<Image>();
-        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:0.#},{3:0.#}){4}{5}{6}", indent, t.name,
+        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:0.#},{3:0.#}){4}{5}{6}{7}", indent, t.name,
             t.localPosition.x, t.localPosition.y,
             t.GetComponent<Button>() != null ? " [button]" : "",
+            image != null && !image.enabled ? " [hidden]" : "",
             image != null && image.fillAmount < 1 ? string.Format(CultureInfo.InvariantCulture, " fill={0:0.##}", image.fillAmount) : "",
             text != null && text.enabled ? " \"" + text.text + "\"" : ""));
         foreach (Transform child in t)

@@ -20,7 +20,7 @@ public class AnimText : Text
         {
             p = x;
             shown = from + (target - from) * x;
-            text = ToolMgr.GetCoinString(shown);
+            text = ToolMgr.GetCoinString(System.Math.Round(shown));
         }, 1f, 0.5f);
     }
 

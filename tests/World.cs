@@ -31,7 +31,6 @@ public static class World
                 baseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
         }
-        typeof(Singleton<DataMgr>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((IDictionary)typeof(Send).GetField("handlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         CustomerMgr.SlideSpeedAdd = 1;
     }

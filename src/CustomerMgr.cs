@@ -77,7 +77,16 @@ public class CustomerMgr : SingletonMonoBehavior<CustomerMgr>
 
     public void FreeSeat(Customer c)
     {
-        if (riders.Remove(c) && waiting != null)
+        if (riders.Remove(c))
+        {
+            LetWaitingGo();
+        }
+    }
+
+    // The front customer waiting at the last queue point tries again for a seat.
+    private void LetWaitingGo()
+    {
+        if (waiting != null)
         {
             Customer next = waiting;
             waiting = null;
@@ -103,6 +112,7 @@ public class CustomerMgr : SingletonMonoBehavior<CustomerMgr>
         if (((BaseData)_objs[0]).dataType == DataType.Seats)
         {
             FireAll(EventId.UpgradeSlide);
+            LetWaitingGo();
         }
     }
 

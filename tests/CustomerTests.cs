@@ -89,6 +89,8 @@ public class CustomerTests
         Assert.Equal(120, Gold);
         Assert.Equal(0.2f, Singleton<GradeMgr>.Instance.GradeProgress(), 3);
         Assert.Equal("120", Program.Find("MainWindow/top/TxtCurrency").GetComponent<UnityEngine.UI.Text>().text);
+        Seats(0, 10);
+        Assert.IsType<SlidingDownState>(Id(2).fsm.CurrentState);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
-public class DataMgr
+public class DataMgr : Singleton<DataMgr>
 {
     public GameData data;
     private List<SceneDatas> sceneDatas = new List<SceneDatas>();

@@ -1,27 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-
-public class RoleWindow : BaseWindowWrapper<RoleWindow>
+public class RoleWindow : CloseableWindow<RoleWindow>
 {
-    private Button btnClose;
-
-    protected override void InitCtrl()
-    {
-        btnClose = Util.GetChildControl<Button>(gameObject, "btnClose");
-    }
-
-    protected override void InitMsg()
-    {
-        btnClose.onClick.AddListener(OnBtnClose);
-    }
-
-    protected override void ClearMsg()
-    {
-        btnClose.onClick.RemoveListener(OnBtnClose);
-    }
-
-    private void OnBtnClose()
-    {
-        Singleton<WindowMgr>.Instance.CloseWindow<RoleWindow>();
-    }
 }

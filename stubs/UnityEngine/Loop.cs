@@ -44,11 +44,6 @@ namespace UnityEngine
         public static event Action TweenUpdate;
         public static event Action Resetting;
 
-        public static IEnumerable<GameObject> Roots
-        {
-            get { return roots.ToArray(); }
-        }
-
         public static void Step(float dt)
         {
             while (messages.Count > 0)

@@ -23,7 +23,7 @@ public class CloseableWindow<T> : BaseWindowWrapper<T> where T : CloseableWindow
         btnClose.onClick.RemoveListener(OnBtnClose);
     }
 
-    private void OnBtnClose()
+    protected virtual void OnBtnClose()
     {
         Singleton<WindowMgr>.Instance.CloseWindow<T>();
     }

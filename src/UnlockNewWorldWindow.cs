@@ -1,15 +1,5 @@
-using UnityEngine;
-using UnityEngine.UI;
-
-public class UnlockNewWorldWindow : BaseWindowWrapper<UnlockNewWorldWindow>
+public class UnlockNewWorldWindow : CloseableWindow<UnlockNewWorldWindow>
 {
-    private Button btnClose;
-
-    protected override void InitCtrl()
-    {
-        btnClose = Util.GetChildControl<Button>(gameObject, "btnClose");
-    }
-
     public void SetData(bool show)
     {
         if (show)
@@ -18,19 +8,9 @@ public class UnlockNewWorldWindow : BaseWindowWrapper<UnlockNewWorldWindow>
         }
     }
 
-    protected override void InitMsg()
+    protected override void OnBtnClose()
     {
-        btnClose.onClick.AddListener(OnBtnClose);
-    }
-
-    protected override void ClearMsg()
-    {
-        btnClose.onClick.RemoveListener(OnBtnClose);
-    }
-
-    private void OnBtnClose()
-    {
-        Singleton<WindowMgr>.Instance.CloseWindow<UnlockNewWorldWindow>();
+        base.OnBtnClose();
         Send.SendMsg(SendType.CloseNewWorldTipWindow);
     }
 }

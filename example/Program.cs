@@ -115,8 +115,8 @@ public static class Program
 
     /// <summary>
     /// Transform.Find below the UI root, preferring an active object where several share a name
-    /// (rows cloned from a template keep the template's name); a path starting with '/' is a
-    /// scene path (e.g. /CustomerMgr for the park).
+    /// (rows cloned from a template keep the template's name); NAME:N is the N-th active one,
+    /// counted from 1. A path starting with '/' is a scene path (e.g. /CustomerMgr for the park).
     /// </summary>
     public static Transform Find(string path)
     {
@@ -126,12 +126,14 @@ public static class Program
             return go != null ? go.transform : null;
         }
         Transform t = UIRoot();
-        foreach (string name in path.Split('/'))
+        foreach (string segment in path.Split('/'))
         {
+            string[] name = segment.Split(':');
+            int n = name.Length > 1 ? int.Parse(name[1]) : 1;
             Transform found = null;
             foreach (Transform child in t)
             {
-                if (child.name == name && (found == null || !found.gameObject.activeSelf))
+                if (child.name == name[0] && (found == null || !found.gameObject.activeSelf) && (!child.gameObject.activeSelf || --n == 0))
                 {
                     found = child;
                 }

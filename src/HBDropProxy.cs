@@ -67,6 +67,8 @@ public class HBDropProxy : MonoBehaviour
     void RotZ(float x)
     {
         float angleZ = x > 0 ? -rotZ : rotZ;
+        // MoveX and this tween's own completion both start the next swing; only one chain runs.
+        rotZT?.Kill();
 
         rotZT = transform.DOLocalRotate(new Vector3(0, 0, angleZ), offsetTime).SetEase(Ease.InOutSine).OnComplete(() => {
             RotZ(angleZ);
@@ -78,9 +80,9 @@ public class HBDropProxy : MonoBehaviour
     /// </summary>
     void EndFly()
     {
-        // The rotation tween keeps looping here; the settle rotation runs alongside it.
         moveXT?.Kill();
         moveYT?.Kill();
+        rotZT?.Kill();
         transform.DOLocalRotate(Vector3.zero,0.25f);
         transform.DOLocalMove(Vector3.zero, 0.25f).OnComplete(()=>{
             isReady = true;

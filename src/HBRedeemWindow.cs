@@ -225,10 +225,10 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
             }
         }
 
-        // After a withdrawal a one-time tier may have used its last count. Keeping it selected
-        // would leave the redeem button pointing at an unusable tier, so the selection is dropped
-        // instead.
-        if (curSelectBtn != null && curSelectBtn.config != null && curSelectBtn.config.type != 2 && curSelectBtn.config.residue <= 0)
+        // After a withdrawal a one-time tier may have used its last count, or a shorter list may
+        // have cleared the selected button. Keeping it selected would leave the redeem button
+        // pointing at an unusable tier, so the selection is dropped instead.
+        if (curSelectBtn != null && (curSelectBtn.config == null || (curSelectBtn.config.type != 2 && curSelectBtn.config.residue <= 0)))
         {
             SelectBtn(null);
             return;

@@ -193,8 +193,9 @@ public class HBRewardWindow : BaseWindowWrapper<HBRewardWindow> {
     public void ShowWindow(HBConfig _config) {
         hbConfig = _config;
         // A type 0 config never shows the window. It claims straight away as an ad reward, and on
-        // success GetResult flies the reward.
+        // success GetResult flies the video value that an ad claim pays.
         if (hbConfig != null && !string.IsNullOrEmpty(hbConfig.configId) && hbConfig.type == 0) {
+            reward = hbConfig.videovalue;
             Singleton<HBSDKMgr>.Instance.GetHBReward(hbConfig.configId, true, GetResult);
         }
         else {

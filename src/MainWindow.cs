@@ -244,8 +244,7 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
         Send.UnregisterMsg(SendType.CanGradeUp, new BroadcastCallBack(OnCanGradeUp));
         Send.UnregisterMsg(SendType.GradeChange, new BroadcastCallBack(OnGradeChange));
         Send.UnregisterMsg(SendType.UpgradeDataChange, new BroadcastCallBack(OnUpgradeDataChange));
-        // CloseNewWorldTipWindow is registered in InitMsg but has no matching unregister in this
-        // list.
+        Send.UnregisterMsg(SendType.CloseNewWorldTipWindow, new BroadcastCallBack(OnCloseNewWorldTipWindow));
         Send.UnregisterMsg(SendType.OpenBoxTimeChange, new BroadcastCallBack(OnOpenBoxTimeChange));
         Send.UnregisterMsg(SendType.DataInfoAttributeChange, new BroadcastCallBack(OnDataInfoAttributeChange));
         Send.UnregisterMsg(SendType.CompleteGuide, new BroadcastCallBack(OnCompleteGuide));

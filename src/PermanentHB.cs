@@ -79,6 +79,8 @@ public class PermanentHB : SingletonMonoBehavior<PermanentHB> {
         button.enabled = false;
         button.transform.DOLocalMoveX(btnPos.x + offsetX, 0.5f).OnComplete(() => { button.gameObject.SetActive(false); });
         btnShow = false;
+        // The hidden phase starts from zero, also when an ad hides the button mid-countdown.
+        curTime = 0;
         // Each hide reloads the cooldown from the SDK for the next appearance.
         showTime = Singleton<HBSDKMgr>.Instance.GetHBCD(HBCDType.UpLeft);
         Send.SendMsg(SendType.DoubleBtnShow,false,false); //左侧红包

@@ -71,6 +71,11 @@ public class QueueState : FsmState<Customer>
             fsm.Owner.move.events[i].RemoveListener(ArrivePathPoint);
         }
         move.Stop();
+        // A tap boost still running would change the shared mover in the next state.
+        if (coSpeedUp != null)
+        {
+            SingletonMonoBehavior<CoDelegator>.Instance.StopCoroutine(coSpeedUp);
+        }
         fsm.Owner.ShowSpeedUpInQueue(false);
         UnSubscribeEvent(EventId.RefreshCustomView, OnSetView);
         UnSubscribeEvent(EventId.ClickQueue, OnClickQueue);

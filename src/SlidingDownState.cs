@@ -285,7 +285,7 @@ public class SlidingDownState : FsmState<Customer>
         }
         else if (move.currentPoint == path.GetWaypointCount() - 3)
         {
-            move.ChangeSpeed(SingletonMonoBehavior<CustomerMgr>.Instance.GetSwimmingSpeed(mapId) * CustomerMgr.SlideSpeedAdd);
+            move.ChangeSpeed(SingletonMonoBehavior<CustomerMgr>.Instance.GetInWaterSpeed(mapId) * CustomerMgr.SlideSpeedAdd);
         }
         else if (move.currentPoint == path.GetWaypointCount() - 2)
         {

@@ -82,6 +82,8 @@ public class smoothFollow_video : SingletonMonoBehavior<smoothFollow_video>
         {
             buddyT = b;
             target = b;
+            // Each replay keeps its own offset from its target.
+            beginDO = true;
             state = cameraState.move; //开启摄像机跟随
         }
     }

@@ -111,6 +111,8 @@ public class CustomerTests
         Until(() => m.currentPoint == 8);
         Assert.Equal(AnimationState.Drop, c.AnimState);
         Assert.Equal(3, m.speed);
+        Program.Wait(0.2f);
+        Assert.Equal(3, m.speed);
         Until(() => !All().Contains(c));
         Assert.True(c.goCustomPoint == null);
         Assert.DoesNotContain("Exception", World.Log.ToString());
@@ -200,5 +202,10 @@ public class CustomerTests
         Assert.Equal(cameraState.over, cam.state);
         Program.Wait(3);
         Assert.Equal(cameraState.idle, cam.state);
+        Transform still = new GameObject("still").transform;
+        offset = cam.transform.position - still.position;
+        cam.videoBegin(still);
+        Program.Wait(2);
+        Assert.True(Vector3.Distance(still.position + offset, cam.transform.position) < 0.1f);
     }
 }

@@ -132,12 +132,14 @@ public class HBTests : IDisposable
         Assert.False(On("HBRewardWindow"));
         Program.Wait(0.1f);
         Assert.Equal(2600, Sdk.GetBeansAmount());
+        Program.Wait(1.1f);
+        Assert.Equal(2600, Sdk.curHBCount);
         int before = Sdk.curHBCount;
         HBMgr.Instance.ShowHBInterAD(HBSDKMgr.REWARD_ID_DRAGON, true);
         Assert.Equal("500", T(R + "txtCoin"));
         Assert.False(On(R + "btnAD/imgAD"));
         Assert.False(On(R + "btnClose"));
-        Assert.Equal("<color='#2FDC7E'>领取</color>后可兑换0.2元", T(R + "layout/HBMoney/txtTip"));
+        Assert.Equal("<color='#2FDC7E'>领取</color>后可兑换0.3元", T(R + "layout/HBMoney/txtTip"));
         Program.Wait(1.1f);
         Assert.True(On(R + "btnClose"));
         Program.Tap(R + "btnAD");
@@ -199,6 +201,12 @@ public class HBTests : IDisposable
         Assert.False(Act(0, "imgSelect"));
         Program.Wait(2.1f);
         Assert.Equal(3, Rows(Q).Count);
+        TapRow(1);
+        Assert.True(Act(1, "imgSelect"));
+        Sdk.withDrawList.RemoveRange(1, 2);
+        Send.SendMsg(SendType.HBWithDraw, new HBWithDrawResult());
+        Assert.Single(Rows(Q));
+        Assert.False(On(W + "btnRedeem/Finger"));
         Assert.DoesNotContain("Exception", Log);
     }
 
@@ -269,6 +277,7 @@ public class HBTests : IDisposable
         Assert.False(On(drop(1)));
         Program.Wait(3.5f);
         Assert.Equal(Vector3.zero, Program.Find(drop(0)).localPosition);
+        Assert.Equal(0, Program.Find(drop(0)).localEulerAngles.z, 3);
         Assert.True(On(drop(0) + "/fx"));
         Program.Tap(drop(0));
         Assert.Equal("900", T(R + "txtCoin"));
@@ -309,9 +318,12 @@ public class HBTests : IDisposable
         Assert.False(On(b));
         Program.Wait(15.5f);
         Assert.True(On(b));
+        Program.Wait(8);
         Program.Tap(b);
         Program.Tap(R + "btnAD");
         Program.Wait(0.7f);
+        Assert.False(On(b));
+        Program.Wait(10);
         Assert.False(On(b));
     }
 

@@ -60,7 +60,7 @@ public class HBDropCtrl : SingletonMonoBehavior<HBDropCtrl>
         }
         curTime = curTime + Time.deltaTime;
 
-        if (curTime >= (float)(coolDownTime))
+        if (curTime >= coolDownTime)
         {
             curTime = 0;
 

@@ -642,7 +642,6 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
                     imgLiftFill.fillAmount = 0;
                 }
                 DOTween.To(() => imgLiftFill.fillAmount, x => imgLiftFill.fillAmount = x, data.GetExp(), 0.3f);
-                int playerLevel = Singleton<DataMgr>.Instance.GetDatasFromScene((int)GameScene.Main).customersData.Level;
                 // The free-upgrade flag is cleared on every refresh, so the ad path in the click
                 // handlers is taken only if something sets the flag later.
                 isShowFreeLifts = false;
@@ -665,7 +664,6 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
                     imgTicketFill.fillAmount = 0;
                 }
                 DOTween.To(() => imgTicketFill.fillAmount, x => imgTicketFill.fillAmount = x, data.GetExp(), 0.3f);
-                 playerLevel = Singleton<DataMgr>.Instance.GetDatasFromScene((int)GameScene.Main).customersData.Level;
                 isShowFreeTicket = false;
                 goFreeTicket.SetActive(isShowFreeTicket);
                 break;
@@ -694,7 +692,6 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
                     imgCustomerFill.fillAmount = 0;
                 }
                 DOTween.To(() => imgCustomerFill.fillAmount, x => imgCustomerFill.fillAmount = x, data.GetExp(), 0.3f);
-                playerLevel = Singleton<DataMgr>.Instance.GetDatasFromScene((int)GameScene.Main).customersData.Level;
                 isShowFreeCustomers = false;
                 goFreeCustomers.SetActive(isShowFreeCustomers);
                 break;

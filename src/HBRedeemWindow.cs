@@ -506,7 +506,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
 
         // Stays 0 if the button is not in the quick list, so the loop below is skipped and the
         // tier is allowed.
-        int od = 0;
+        int index = 0;
         switch (btn.type)
         {
             case HBRedeemType.Newer:
@@ -514,7 +514,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
                 {
                     if(quickBtnList[i] == btn)
                     {
-                        od = i;
+                        index = i;
                         break;
                     }
                 }
@@ -526,7 +526,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
         // uses left. preBtn ends as the earliest tier in the unbroken run of still-available tiers
         // just before this one. With residues [1, 1, 1], tapping index 2 reports index 0. With [1,
         // 0, 1], it stops at index 1 and allows the tap.
-        for (int i = od-1; i >= 0; i--)
+        for (int i = index-1; i >= 0; i--)
         {
             if(quickBtnList[i].config.residue <= 0)
             {

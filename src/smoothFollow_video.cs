@@ -20,18 +20,18 @@ public class smoothFollow_video : SingletonMonoBehavior<smoothFollow_video>
     bool beginDO = true;
     private Vector3 velocity = Vector3.zero;
     private Vector3 velocityR = Vector3.zero;
-    float posTempX;
-    float posTempY;
-    float posTempZ;
+    float offsetX;
+    float offsetY;
+    float offsetZ;
     float velocityField;
-    Vector3 eu;
+    Vector3 euler;
     float cameraSize;
     Vector3 cameraPos;
     Transform buddyT;
     void Start()
     {
         // Saves the starting size and position so waitOver can restore them after a replay.
-        eu = targetOver.eulerAngles;
+        euler = targetOver.eulerAngles;
         cameraSize = GetComponent<Camera>().orthographicSize;
         cameraPos = transform.position;
     }
@@ -44,14 +44,14 @@ public class smoothFollow_video : SingletonMonoBehavior<smoothFollow_video>
                 // without jumping onto it.
                 if (beginDO)
                 {
-                    posTempX = transform.position.x - target.position.x;
-                    posTempY = transform.position.y - target.position.y;
-                    posTempZ = transform.position.z - target.position.z;
+                    offsetX = transform.position.x - target.position.x;
+                    offsetY = transform.position.y - target.position.y;
+                    offsetZ = transform.position.z - target.position.z;
                     beginDO = false;
                 }
                 if (target)
                 {
-                    Vector3 targetPos = new Vector3(target.position.x + posTempX, target.position.y + posTempY, target.position.z + posTempZ);
+                    Vector3 targetPos = new Vector3(target.position.x + offsetX, target.position.y + offsetY, target.position.z + offsetZ);
                     transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, smoothTimeFollow);
                 }
                 break;
@@ -59,8 +59,8 @@ public class smoothFollow_video : SingletonMonoBehavior<smoothFollow_video>
                 // Smooths toward an orthographic size of 17 at the same time as the position.
                 GetComponent<Camera>().orthographicSize = Mathf.SmoothDamp(GetComponent<Camera>().orthographicSize, 17f, ref velocityField, smoothTime);
                 transform.position = Vector3.SmoothDamp(transform.position, targetOver.position, ref velocity, smoothTime);
-                eu = Vector3.SmoothDamp(eu, targetOver.eulerAngles, ref velocityR, smoothTimeR);
-                transform.eulerAngles = eu;
+                euler = Vector3.SmoothDamp(euler, targetOver.eulerAngles, ref velocityR, smoothTimeR);
+                transform.eulerAngles = euler;
                 // Sets state to over when within 0.01 units, which stops further movement until
                 // waitOver sets idle.
                 if (Vector3.Distance(transform.position, targetOver.position) < 0.01)
